@@ -185,7 +185,7 @@ namespace BRAVITRA.ObjectsStore
 
                 return m_Records;
             }
-            // Nothing in this class ever assigns through this setter.
+            // Only UnSerializer assigns through this setter, with the list read from the file.
             private set
             {
                 m_Records = value;
@@ -235,21 +235,18 @@ namespace BRAVITRA.ObjectsStore
                 // Restore object from file!
                 //
                 JsonSerializer rserializer = new JsonSerializer();
-                // The file is read for validation only; the records already in memory are what
-                // Load then marks as Unchanged and Persistent.
+                // The deserialized list replaces the records held in memory.
                 using (StreamReader sw = new StreamReader(sFileName))
                 using (JsonReader reader = new JsonTextReader(sw))
                 {
-                    // Json.NET refused an IList<TRECORD> even though Records is an ObservableCollection<TRECORD>,
-                    // so the result is not assigned: the use is light and only a few mostly read-only attributes are missed.
-                    rserializer.Deserialize(reader, typeof(ObservableCollection<TRECORD>));
+                    Records = (ObservableCollection<TRECORD>)rserializer.Deserialize(reader, typeof(ObservableCollection<TRECORD>));
                 }
                 //
                 // refresh all items on async mode!
                 //
                 foreach (TRECORD rec in Records)
                 {
-                    // These are the records already held in memory, not the file contents.
+                    // These are the records read from the file.
                     rec.Load();
                 }
             }

@@ -10,6 +10,7 @@ namespace BRAVITRA.ObjectsStore.Tests
         public class SoapList { }
         public class JsonList { }
         public class SoapFile { }
+        public class JsonFile { }
 
         [Fact]
         public void SoapProviderKeepsItsList()
@@ -32,6 +33,16 @@ namespace BRAVITRA.ObjectsStore.Tests
             {
                 SOAPRecordSetProvider<TestRecord<SoapFile>>.m_Instance = null;
                 return (SOAPRecordSetProvider<TestRecord<SoapFile>>.CreateRecordSetProvider());
+            });
+        }
+
+        [Fact]
+        public void JsonProviderStoresItsListInAFile()
+        {
+            CheckFile(() =>
+            {
+                JSONRecordSetProvider<TestRecord<JsonFile>>.m_Instance = null;
+                return (JSONRecordSetProvider<TestRecord<JsonFile>>.CreateRecordSetProvider());
             });
         }
 
