@@ -127,13 +127,11 @@ namespace BRAVITRA.ObjectsStore
             }
             set
             {
-                // Setting the same state again is a no-op, which also stops the
-                // Unchanged-to-Updated rule in RaisePropertyChanged from recursing.
+                // Setting the same state again is a no-op and raises nothing.
                 if (m_RecordState != value)
                 {
                     m_RecordState = value;
-                    // With a handler attached, setting Unchanged here raises an event that then
-                    // flips the state to Updated.
+                    // This notification never marks the record Updated itself.
                     RaisePropertyChanged("RecordState");
                 }
             }
@@ -153,8 +151,7 @@ namespace BRAVITRA.ObjectsStore
                 if (m_RecordStore != value)
                 {
                     m_RecordStore = value;
-                    // Like the other setters, a change here marks an Unchanged record as Updated
-                    // while anything is listening.
+                    // Like RecordState, a change here never marks the record Updated.
                     RaisePropertyChanged("RecordStore");
                 }
             }
@@ -177,13 +174,11 @@ namespace BRAVITRA.ObjectsStore
         /// </summary>
         public void Save()
         {
-            // With a handler attached, the RecordStore change on the next line, or the explicit
-            // raises below, turns this Unchanged straight back into Updated.
+            // The state and store notifications below leave the record Unchanged.
             RecordState = eRecordState.Unchanged;
             RecordStore = eRecordStore.Persistent;
 
-            // These explicit raises repeat the setter notifications; when a listener exists, each
-            // one can flip Unchanged to Updated.
+            // These explicit raises repeat the setter notifications for listeners.
             RaisePropertyChanged("RecordState");
             RaisePropertyChanged("RecordStore");
         }
@@ -192,8 +187,7 @@ namespace BRAVITRA.ObjectsStore
         /// </summary>
         public void Load()
         {
-            // The same sequence as Save, so with a listener attached a loaded record can end as
-            // Updated rather than Unchanged.
+            // The same sequence as Save, so a loaded record ends Unchanged and Persistent.
             RecordState = eRecordState.Unchanged;
             RecordStore = eRecordStore.Persistent;
 
@@ -264,9 +258,9 @@ namespace BRAVITRA.ObjectsStore
                 //
                 handler(this, new PropertyChangedEventArgs(propertyName));
                 //
-                // Singal record has changed!!
+                // Signal record has changed, but not for its own state or store!!
                 //
-                if (RecordState == eRecordState.Unchanged)
+                if (RecordState == eRecordState.Unchanged && propertyName != "RecordState" && propertyName != "RecordStore")
                     RecordState = eRecordState.Updated;
             }
         }
