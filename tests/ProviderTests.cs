@@ -92,8 +92,11 @@ namespace BRAVITRA.ObjectsStore.Tests
             Assert.All(loaded.Records, rec => Assert.Equal(eRecordState.Unchanged, rec.RecordState));
             Assert.All(loaded.Records, rec => Assert.Equal(eRecordStore.Persistent, rec.RecordStore));
             //
-            // a missing file leaves the list as it was
+            // a bad or missing file leaves the list as it was
             //
+            File.WriteAllText(sFileName, "not a list");
+            loaded.Load(sFileName);
+            Assert.Equal(2, loaded.Records.Count);
             File.Delete(sFileName);
             loaded.Load(sFileName);
             Assert.Equal(2, loaded.Records.Count);
