@@ -64,6 +64,10 @@ namespace BRAVITRA.ObjectsStore
             //
             Records.Add(_theRecord);
             //
+            // hand it to the provider, which ignores an Oid that it holds
+            //
+            RecordSetProvider.AddRecord(_theRecord);
+            //
             // refresh record collection
             //
             RaisePropertyChanged("Records");
@@ -147,8 +151,7 @@ namespace BRAVITRA.ObjectsStore
         /// </summary>
         public void Load(string sFileName)
         {
-            // The provider reloads first; the local list is then rebuilt from the provider's list,
-            // so records created only locally are dropped.
+            // The provider reloads first; the local list is then rebuilt from the provider's list.
             RecordSetProvider.Load(sFileName);
             //
             // clear current record on set
