@@ -45,9 +45,9 @@ namespace BRAVITRA.ObjectsStore
             //
             TRECORD NewRecord = RecordSetProvider.LoadRecord(_Oid);
             //
-            // add to my current collection attached
+            // add to my current collection attached, unless it is there already
             //
-            if (NewRecord != null)
+            if (NewRecord != null && !Records.Contains(NewRecord))
                 Records.Add(NewRecord);
             //
             // return the record for have more operation if need.

@@ -221,18 +221,20 @@ namespace BRAVITRA.ObjectsStore
             //
             // Open file for serialization!
             //
-            FileStream stream = new FileStream(sFileName, FileMode.Create);
-            //
-            // Start serialization!
-            //
-            DataContractSerializer serializer = new DataContractSerializer(typeof(ObservableCollection<TRECORD>));
-            // FileMode.Create above truncates an existing file first, so a failure while writing
-            // can leave a partial file where the old one was.
-            serializer.WriteObject(stream, Records);
-            //
-            // File stream close!
-            //
-            stream.Close();
+            using (FileStream stream = new FileStream(sFileName, FileMode.Create))
+            {
+                //
+                // Start serialization!
+                //
+                DataContractSerializer serializer = new DataContractSerializer(typeof(ObservableCollection<TRECORD>));
+                // FileMode.Create above truncates an existing file first, so a failure while writing
+                // can leave a partial file where the old one was.
+                serializer.WriteObject(stream, Records);
+                //
+                // File stream close!
+                //
+                stream.Close();
+            }
         }
         /// <summary>
         /// Any failure, whether a missing file, a bad format or a type mismatch, is swallowed, and
@@ -245,14 +247,15 @@ namespace BRAVITRA.ObjectsStore
                 //
                 // Restore object from file!
                 //
-                FileStream rstream = new FileStream(sFileName, FileMode.Open);
-                DataContractSerializer rserializer = new DataContractSerializer(typeof(ObservableCollection<TRECORD>));
-                // The deserialized list replaces the collection, so bindings to the previous
-                // ObservableCollection instance see no change.
-                Records = (ObservableCollection<TRECORD>)rserializer.ReadObject(rstream);
-                // Skipped if ReadObject throws, leaving the file handle open until the stream is
-                // finalized.
-                rstream.Close();
+                using (FileStream rstream = new FileStream(sFileName, FileMode.Open))
+                {
+                    DataContractSerializer rserializer = new DataContractSerializer(typeof(ObservableCollection<TRECORD>));
+                    // The deserialized list replaces the collection, so bindings to the previous
+                    // ObservableCollection instance see no change.
+                    Records = (ObservableCollection<TRECORD>)rserializer.ReadObject(rstream);
+                    // The using block also closes the stream when ReadObject throws.
+                    rstream.Close();
+                }
                 //
                 // refresh all items on async mode!
                 //
