@@ -219,7 +219,7 @@ namespace BRAVITRA.ObjectsStore
                 rec.Save();
             }
             //
-            // Open file for serialization!
+            // Open file for serialization; the using block closes it, also on an exception!
             //
             using (FileStream stream = new FileStream(sFileName, FileMode.Create))
             {
@@ -230,10 +230,6 @@ namespace BRAVITRA.ObjectsStore
                 // FileMode.Create above truncates an existing file first, so a failure while writing
                 // can leave a partial file where the old one was.
                 serializer.WriteObject(stream, Records);
-                //
-                // File stream close!
-                //
-                stream.Close();
             }
         }
         /// <summary>
@@ -245,7 +241,7 @@ namespace BRAVITRA.ObjectsStore
             try
             {
                 //
-                // Restore object from file!
+                // Restore object from file; the using block closes it, also on an exception!
                 //
                 using (FileStream rstream = new FileStream(sFileName, FileMode.Open))
                 {
@@ -253,8 +249,6 @@ namespace BRAVITRA.ObjectsStore
                     // The deserialized list replaces the collection, so bindings to the previous
                     // ObservableCollection instance see no change.
                     Records = (ObservableCollection<TRECORD>)rserializer.ReadObject(rstream);
-                    // The using block also closes the stream when ReadObject throws.
-                    rstream.Close();
                 }
                 //
                 // refresh all items on async mode!
