@@ -236,8 +236,8 @@ namespace BRAVITRA.ObjectsStore
                 //
                 JsonSerializer rserializer = new JsonSerializer();
                 // The deserialized list replaces the records held in memory.
-                using (StreamReader sw = new StreamReader(sFileName))
-                using (JsonReader reader = new JsonTextReader(sw))
+                using (StreamReader sr = new StreamReader(sFileName))
+                using (JsonReader reader = new JsonTextReader(sr))
                 {
                     Records = (ObservableCollection<TRECORD>)rserializer.Deserialize(reader, typeof(ObservableCollection<TRECORD>));
                 }
