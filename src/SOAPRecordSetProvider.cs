@@ -213,9 +213,8 @@ namespace BRAVITRA.ObjectsStore
             //
             foreach (TRECORD rec in Records)
             {
-                // Every record is marked Unchanged and Persistent before writing, so the file
-                // stores those states and the in-memory flags are reset even if the write below
-                // then throws.
+                // Every record is marked Unchanged and Persistent before writing, so the in-memory
+                // flags are reset even if the write below then throws; the file holds no states.
                 rec.Save();
             }
             //
